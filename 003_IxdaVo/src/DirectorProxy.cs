@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 
-using Microsoft.Xbox.Live.Storage;
 using Silverlight.Valrito;
 
 namespace IxdaVo
@@ -104,7 +103,7 @@ namespace IxdaVo
 		{
 			ReqState reqData = (ReqState)state;
 
-			if (result == Silverlight.Valrito.PelveTra.Result.SUCCESS)
+			if (result == Silverlight.Valrito.PelveTra.Result.Success)
 			{
 				System.IO.Stream responseStream = reqData.Request.GetStream();
 

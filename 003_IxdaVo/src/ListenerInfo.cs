@@ -1,6 +1,5 @@
 using System;
 
-using Microsoft.Xbox.Live.Storage;
 
 namespace IxdaVo
 {

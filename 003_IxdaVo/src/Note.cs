@@ -337,7 +337,7 @@ namespace IxdaVo
         /// </summary>
         public override string ToString()
         {
-            return NoteUrl.toString(this);
+            return NoteUrlPath.toString(this);
         }
 
         //

@@ -1,5 +1,4 @@
 using System;
-using Silverlight.Valrito.Storage;
 
 namespace IxdaVo
 {

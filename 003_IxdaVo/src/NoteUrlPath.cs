@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Text.RegularExpressions;
-using Silverlight.Valrito.Storage;
 namespace IxdaVo
 {
 	public class NoteUrlPath

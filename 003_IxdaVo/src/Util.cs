@@ -1,6 +1,5 @@
 using System;
 using System.Security.Cryptography;
-using Silverlight.Valrito.Storage;
 using System.Text;
 
 namespace IxdaVo
@@ -24,7 +23,7 @@ namespace IxdaVo
 		public static byte[] StringToByteArray(string hex)
 		{
 			int NumberChars = hex.Length;
-			// An odd-length string drops its last character, e.g. "abc" gives one byte.
+			// An odd-length string throws: its last pair, e.g. "c" of "abc", is cut short.
 			byte[] bytes = new byte[NumberChars / 2];
 			for (int i = 0; i < NumberChars; i += 2)
 				bytes[i / 2] = Convert.ToByte(hex.Substring(i, 2), 16);
