@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using Microsoft.Xbox;
 using Microsoft.Xbox.Controls;
-using Microsoft.Xbox.Input.Kinect;
 using Microsoft.Xbox.Samples.Video.Common;
 using Microsoft.Xbox.Samples.Video.Common.InversionOfControl;
 using Microsoft.Xbox.Samples.Video.Services;

@@ -1,0 +1,11 @@
+using Microsoft.Xbox.Samples.Video.Services;
+
+namespace Valrito.Services
+{
+    /// <summary>
+    /// Valrito's cast and crew data provider; like its interface, it has no members yet.
+    /// </summary>
+    public class ValritoCastAndCrewmemberDataProvider : ICastAndCrewmemberDataProvider
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Microsoft.Xbox.Samples.Video.Services;
+
+namespace Valrito.Services
+{
+    /// <summary>
+    /// Valrito's invoice provider; like its interface, it has no members yet.
+    /// </summary>
+    public class ValritoInvoiceProvider : IInvoiceProvider
+    {
+    }
+}

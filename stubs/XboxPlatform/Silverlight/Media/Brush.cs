@@ -1,0 +1,7 @@
+// Stand-in for Silverlight's System.Windows.Media.Brush.
+namespace System.Windows.Media
+{
+    public class Brush
+    {
+    }
+}

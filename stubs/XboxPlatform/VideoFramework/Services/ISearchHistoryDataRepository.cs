@@ -1,0 +1,7 @@
+// Stand-in for the Xbox video framework's Microsoft.Xbox.Samples.Video.Services.ISearchHistoryDataRepository: a user data repository, with no members, since no code here calls any.
+namespace Microsoft.Xbox.Samples.Video.Services
+{
+    public interface ISearchHistoryDataRepository
+    {
+    }
+}
