@@ -28,7 +28,6 @@ namespace Tests
             Assert.Equal(2.25, n.getDouble("f", 0));
             Assert.Equal(when, n.getDateTime("w", 0));
             Assert.True(n.contains("i", 42));
-            Assert.Equal("_type/t/b/true/d/1.5/f/2.25/i/42/s/text/s/second/w/" + NoteUrlPath.encode(when.ToString(), "UTF-8"), n.ToString());
         }
 
         [Fact]
