@@ -931,8 +931,7 @@ namespace IxdaVo
             }
             throwIfImmutable();
 
-            // A new empty list is registered even when the index check below then throws, leaving
-            // the name with zero values.
+            // A new empty list is registered here; the index check below drops it again when it throws.
             List<object> myValues = findOrCreateListForName(name);
             int numValues = myValues.Count;
             // An index equal to the count appends, so set(name, getNumValues(name), v) works like
@@ -947,6 +946,10 @@ namespace IxdaVo
             }
             else
             {
+                if (numValues == 0)
+                {
+                    mMap.Remove(name);
+                }
                 throw new NoteException(name + "[" + iValue + "] is out of bounds (0 <= i <= " + numValues + ") in set().");
             }
         }
