@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Threading;
 using System.Threading.Tasks;
 using Director;
 using IxdaVo;
@@ -121,6 +123,31 @@ namespace Tests
             PelveTra.ReadResult read = request.Read(new byte[10], 0, 10, 100);
             Assert.Equal(PelveTra.Result.Error, read.Result);
             Assert.Equal(0, read.Count);
+        }
+
+        [Fact]
+        public void PostClosedBeforeItsBodyIsSentFaultsNowhere()
+        {
+            var faults = new List<Exception>();
+            EventHandler<UnobservedTaskExceptionEventArgs> record = delegate(object sender, UnobservedTaskExceptionEventArgs e)
+            {
+                if (e.Exception.ToString().Contains(nameof(PelveTra))) lock (faults) faults.Add(e.Exception);
+            };
+            TaskScheduler.UnobservedTaskException += record;
+            for (int i = 0; i < 5; i++)
+            {
+                var request = new PelveTra(new Uri(Loopback.ClosedUrl()));
+                request.SetPostData("application/x-valrito-bin-note", new byte[] { 1, 2, 3 });
+                request.BeginGetResponse(null, null);
+                request.Close();
+            }
+
+            Thread.Sleep(1000);
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            TaskScheduler.UnobservedTaskException -= record;
+
+            Assert.Empty(faults);
         }
 
         [Fact]

@@ -119,21 +119,40 @@ namespace Silverlight.Valrito
 
                         // The body is written from the request-stream callback, and only after
                         // that is the response requested. The response callback receives the
-                        // _currentCallback field as it stands at that later moment, not the value
-                        // captured when the request was sent.
+                        // CallbackState captured when the request was sent, even if the timer or
+                        // Close has cleared _currentCallback since. A failure while the body is
+                        // sent is reported like a failed response.
                         request.BeginGetRequestStream(delegate(IAsyncResult cb) {
-                            Stream stream = request.EndGetRequestStream(cb);
+                            try {
+                                using (Stream stream = request.EndGetRequestStream(cb)) {
+                                    stream.Write(_postData, 0, _postData.Length);
+                                    stream.Close();
+                                }
 
-                            stream.Write(_postData, 0, _postData.Length);
-                            stream.Close();
+                                request.BeginGetResponse(new AsyncCallback(RequestDone), cb.AsyncState);
+                            } catch (Exception ex) {
+                                lock(_lock) {
+                                    CallbackState stateCallback = (CallbackState)cb.AsyncState;
+                                    if (stateCallback.Active) {
+                                        stateCallback.Active = false;
+                                        _currentCallback = null;
+                                        _timer = null;
 
-                            request.BeginGetResponse(new AsyncCallback(RequestDone), _currentCallback);
-                        }, null);
+                                        RequestFailed(ex);
+                                    }
+                                }
+                            }
+                        }, _currentCallback);
 
                     } else {
                         request.BeginGetResponse(new AsyncCallback(RequestDone), _currentCallback);
                     }
                 } catch (Exception ex) {
+                    // The timer must not report this failure a second time.
+                    if (_currentCallback != null) {
+                        _currentCallback.Active = false;
+                        _currentCallback = null;
+                    }
                     RequestFailed(ex);
                 }
             } // lock
@@ -276,11 +295,12 @@ namespace Silverlight.Valrito
                         }
 
                         // This wakes any Read blocked in Monitor.Wait. The pulse happens on end of
-                        // stream as well as on data. If the read throws, no pulse is sent, and the
-                        // waiter wakes only when its timeout runs out.
+                        // stream as well as on data, and on a failed read, so the waiter sees the
+                        // error at once.
                         Monitor.PulseAll(_lock);
                     } catch(Exception ex) {
                         ReadFailed(ex);
+                        Monitor.PulseAll(_lock);
                     }
                 } else {
                     WriteLine("Read done callback received in bad state!");
