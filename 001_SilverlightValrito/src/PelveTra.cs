@@ -126,7 +126,6 @@ namespace Silverlight.Valrito
                             try {
                                 using (Stream stream = request.EndGetRequestStream(cb)) {
                                     stream.Write(_postData, 0, _postData.Length);
-                                    stream.Close();
                                 }
 
                                 request.BeginGetResponse(new AsyncCallback(RequestDone), cb.AsyncState);
